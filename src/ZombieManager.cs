@@ -452,6 +452,7 @@ public class ZombieManager : MonoBehaviour {
 				gm.canMove = true;
 				gm.caught = false;
 				attack = false;
+				qte = false;
 				dead = true;
 
 				// Restores normal speed after the 0.5 slow-down of the QTE.
