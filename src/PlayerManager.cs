@@ -30,8 +30,18 @@ public class PlayerManager : MonoBehaviour {
 	void Update () {
         if(Input.GetKey(KeyCode.Space) || Input.touchCount > 0)
         {
-            // A control is chosen only on a new press, or when a finger is added; with space held
-            // no touch is picked.
+            // A lifted finger shifts the indices of the touches after it, so the rotating touch is
+            // chosen and anchored again.
+            if (Input.touchCount < touchCount)
+            {
+                touchRotation = -1;
+                touchRotationDown = false;
+                touchCount = Input.touchCount;
+                save = false;
+            }
+
+            // A control is chosen only on a new press, or when a finger is added or lifted; with
+            // space held no touch is picked.
             if((!save && !Input.GetKey(KeyCode.Space)) || Input.touchCount > touchCount)
             {
                 for (int i = 0; i < Input.touchCount; i++)

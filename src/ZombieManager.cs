@@ -835,7 +835,7 @@ public class ZombieManager : MonoBehaviour {
 		grx.localPosition = Vector3.zero;
 		grx.localRotation = Quaternion.identity;
 
-		walk = true;
+		walk = false;
 		attack = false;
 		canSee = false;
 		dead = false;

@@ -145,11 +145,17 @@ public class ZombieTests : SceneTest
         Assert.InRange(Dissolve(), 0, 0.99f);
         Run("wait 2");
         Assert.False(Get("Zombie").activeSelf);
-        Run("wait 10");
+        Run("goto -8 0", "wait 10");
         Assert.True(Get("Zombie").activeSelf);
         Assert.InRange(Vector3.Distance(Get("Zombie").transform.position, Get("ZombieHome").transform.position), 0, 2.5f);
         Assert.InRange(Dissolve(), 0.01f, 0.99f);
         Assert.True(Anim("Zombie", "Idle"));
+
+        // One decision only: the walk it starts is not redirected before it ends.
+        WaitUntil(() => Anim("Zombie", "Walk"), 4.1f);
+        Vector3 target = Of<NavMeshAgent>("Zombie").destination;
+        WaitUntil(() => Of<NavMeshAgent>("Zombie").remainingDistance == 0, 20);
+        Assert.Equal(target, Of<NavMeshAgent>("Zombie").destination);
     }
 
     [Fact]

@@ -25,7 +25,7 @@ namespace UnityEngine.AI
         public float speed = 3.5f;
         public bool isStopped;
         bool hasPath;
-        Vector3 destination;
+        public Vector3 destination;
 
         /// <summary>
         /// Sets the destination, taken onto the ground.
