@@ -72,7 +72,7 @@ public class PlayerManager : MonoBehaviour {
                         touchRotationPosition = new Vector3(Input.GetTouch(touchRotation).position.x, Input.GetTouch(touchRotation).position.y, 0) - new Vector3((cam.eulerAngles.y) * 1 / sensitivity, -(cam.eulerAngles.x) * 1 / sensitivity, 0);
                     } else
                     {
-                        touchRotationPosition = (Vector3)Input.mousePosition - new Vector3((cam.eulerAngles.y) * 1 / sensitivity, -(cam.eulerAngles.x) * 1 / sensitivity, 0);
+                        touchRotationPosition = Input.mousePosition - new Vector3((cam.eulerAngles.y) * 1 / sensitivity, -(cam.eulerAngles.x) * 1 / sensitivity, 0);
                     }
                     touchRotationDown = true;
                 }
@@ -83,7 +83,7 @@ public class PlayerManager : MonoBehaviour {
                         delta = (new Vector3(Input.GetTouch(touchRotation).position.x, Input.GetTouch(touchRotation).position.y, 0) - touchRotationPosition);
                     } else
                     {
-                        delta = ((Vector3)Input.mousePosition - touchRotationPosition);
+                        delta = (Input.mousePosition - touchRotationPosition);
                     }
                     angleX = -delta.y * sensitivity;
                              
@@ -161,7 +161,7 @@ public class PlayerManager : MonoBehaviour {
                 }
                 else
                 {
-                    touchRotationPosition = (Vector3)Input.mousePosition - new Vector3((cam.eulerAngles.y) * 1 / sensitivity, -(cam.eulerAngles.x) * 1 / sensitivity, 0);
+                    touchRotationPosition = Input.mousePosition - new Vector3((cam.eulerAngles.y) * 1 / sensitivity, -(cam.eulerAngles.x) * 1 / sensitivity, 0);
                 }
             }
         }
