@@ -206,7 +206,6 @@ public class ZombieManager : MonoBehaviour {
 	{
 		NavMeshHit hit;
 		NavMesh.SamplePosition(point, out hit, 3f, 1);
-		Vector3 a = hit.position;
 
 
 		_agent.SetDestination(point);
@@ -379,8 +378,7 @@ public class ZombieManager : MonoBehaviour {
 		NavMeshHit hit;
 		// An area mask of 1 limits sampling to nav area 0, within 3 units of the random point.
 		NavMesh.SamplePosition(newPos, out hit, 3f, 1);
-		Vector3 a = hit.position;
-		return a;
+		return hit.position;
 	}
 
 	IEnumerator ShowHide()
@@ -537,7 +535,7 @@ public class ZombieManager : MonoBehaviour {
 			// look for food; with 4, three in four look for food.
 			int a = Random.Range(0, eatChance);
 
-			if (!(a == 0)) FindFood();
+			if (a != 0) FindFood();
 			else GetNewDestenation();
 		}
 		else
